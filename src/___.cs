@@ -20,8 +20,9 @@ public class 空井咲 : MonoBehaviour
         AudioSource=GetComponent<AudioSource>();
         AudioSource.PlayOneShot(clips[0]);
         rb=GetComponent<Rigidbody2D>();
-         // Only shoot is started; the boom coroutine is never started in the shown code.
+         // shoot fires the bullet volleys and boom throws the bombs.
          StartCoroutine(shoot());
+         StartCoroutine(boom());
         player=GameObject.Find("player1");
     }
     void FixedUpdate()
