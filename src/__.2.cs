@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Unity.VisualScripting;
 
 /// <summary>
 /// Boss that stays dormant until the player touches it while teammembers is set, then wakes, shoots
