@@ -14,7 +14,6 @@ public class JobTests
 
     static int count(string name) => Host.scene.Count(g => g.name == name);
     static int heard(string line) => Host.lines.Count(l => l == line);
-    static Vector2 velocity(Component c) => c.GetComponent<Rigidbody2D>().velocity;
     static Vector2 velocity(GameObject g) => g.GetComponent<Rigidbody2D>().velocity;
     static Quaternion none => Quaternion.Euler(0, 0, 0);
 
@@ -28,8 +27,8 @@ public class JobTests
         Assert.Equal(160, p.transform.eulerAngles.z, 1);
         Host.press(KeyCode.UpArrow);
         Host.run(1);
-        Assert.Equal(50 * p.transform.up.x, velocity(p).x, 1);
-        Assert.Equal(50 * p.transform.up.y, velocity(p).y, 1);
+        Assert.Equal(50 * p.transform.up.x, velocity(p.gameObject).x, 1);
+        Assert.Equal(50 * p.transform.up.y, velocity(p.gameObject).y, 1);
     }
 
     [Fact]
@@ -41,7 +40,7 @@ public class JobTests
         Assert.Equal(25, p.speed);
         Host.release(KeyCode.Space);
         Host.step();
-        Assert.Equal(20, velocity(p).y, 2);
+        Assert.Equal(20, velocity(p.gameObject).y, 2);
         Assert.Equal(new[] { "player1 plays dash" }, Host.lines);
         Assert.Equal(1, count("dash(Clone)"));
         Assert.Equal((0f, 50f), (p.power, p.speed));
@@ -57,7 +56,7 @@ public class JobTests
         Host.run(0.4f);
         Host.release(KeyCode.Space);
         Host.step();
-        Assert.Equal(8, velocity(p).y, 2);
+        Assert.Equal(8, velocity(p.gameObject).y, 2);
         Assert.Empty(Host.lines);
         Assert.Equal(0, count("dash(Clone)"));
     }
@@ -99,10 +98,10 @@ public class JobTests
         Assert.False(p.gameover);
         Host.run(0.1f);
         Assert.True(p.gameover);
-        Vector2 v = velocity(p);
+        Vector2 v = velocity(p.gameObject);
         Host.press(KeyCode.RightArrow);
         Host.run(0.5f);
-        Assert.Equal(v, velocity(p));
+        Assert.Equal(v, velocity(p.gameObject));
         Assert.Equal(0, p.transform.eulerAngles.z);
     }
 
@@ -146,7 +145,7 @@ public class JobTests
         GameObject e = Arena.actor("内格小桃");
         e.transform.position = new Vector3(1, 0, 0);
         Host.run(0.04f);
-        Assert.True(velocity(p).x < -20);
+        Assert.True(velocity(p.gameObject).x < -20);
         e.GetComponent<Rigidbody2D>().velocity = new Vector2(100, 0);
         Host.run(0.5f);
         Assert.False(e.GetComponent<内格小桃>().ismove);
@@ -217,7 +216,7 @@ public class JobTests
         Host.run(1);
         Assert.Equal(0, count("bomb(Clone)"));
         Assert.Equal(1, count("explosion(Clone)"));
-        Assert.True(velocity(p).x < -90);
+        Assert.True(velocity(p.gameObject).x < -90);
     }
 
     [Fact]
