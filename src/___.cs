@@ -31,19 +31,18 @@ public class 空井咲 : MonoBehaviour
         dis=Vector2.Distance(player.transform.position,transform.position);
         float angle=anglebetween(transform.position,player.transform.position);
         transform.rotation=Quaternion.Euler(new Vector3(0,0,180-angle));
+        // The 20-unit despawn applies both while chasing and while retreating.
+        if(dis >20)
+        {
+          Destroy(this.gameObject);
+          // Return stops using the destroyed object's rigidbody for the rest of this step.
+          return;
+        }
         if(timmer<10)
         {
           if(dis  >6)
             {
               rb.AddForce((player.transform.position-transform.position).normalized*50);
-            }
-            // The 20-unit despawn applies only during the chase; after 10 seconds the boss
-            // retreats without being removed here.
-            if(dis >20)
-            {
-              Destroy(this.gameObject);
-              // Return stops using the destroyed object's rigidbody for the rest of this step.
-              return;
             }
         }
         else

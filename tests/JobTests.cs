@@ -245,6 +245,10 @@ public class JobTests
         Assert.Equal((10, 2), (count("bullet(Clone)"), count("bomb(Clone)")));
         Host.run(4);
         Assert.Equal((20, 4), (count("bullet(Clone)"), count("bomb(Clone)")));
+        Host.run(1.1f);
+        Assert.Equal(1, count("空井咲"));
+        Host.run(10);
+        Assert.Equal(0, count("空井咲"));
     }
 
     [Fact]
