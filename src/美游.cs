@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class 美游 : MonoBehaviour
 {
   AudioSource audioSource;
-  SpriteRenderer SpriteRenderer;
    Rigidbody2D enemyrb;
    GameObject player;
    SpriteRenderer spriteRenderer;
@@ -27,8 +26,6 @@ public class 美游 : MonoBehaviour
     void Start()
     {
       audioSource=GetComponent<AudioSource>();
-     // SpriteRenderer and spriteRenderer hold the same component under two names.
-     SpriteRenderer=GetComponent<SpriteRenderer>();
      spriteRenderer=GetComponent<SpriteRenderer>();
     player=GameObject.Find("player1");
     enemyrb = GetComponent<Rigidbody2D>();
@@ -46,13 +43,13 @@ public class 美游 : MonoBehaviour
           // distance rather than charging.
           if(dis>5)
           {
-            SpriteRenderer.sprite=image[0];
+            spriteRenderer.sprite=image[0];
             transform.rotation=Quaternion.Euler(new Vector3(0,0,180-angle));
             FirstFarthest=true;
           }
           else 
           {
-           SpriteRenderer.sprite=image[1];
+           spriteRenderer.sprite=image[1];
             enemyrb.AddForce((transform.position-player.transform.position).normalized*60);
             transform.rotation=Quaternion.Euler(new Vector3(0,0,-angle));
           }
